@@ -1,0 +1,51 @@
+namespace SystemReport
+{
+    public class CivilizationEvent
+    {
+        public const int CIVILIZATION_ADVANCES = 1;
+        public const int POPULATION = 2;
+
+        int eventType;
+        long year;
+        Age age;
+
+        double num1, num2;
+
+        public CivilizationEvent(int what, long when, Age a, double n1 = 0, double n2 = 0)
+        {
+            eventType = what;
+            year = when;
+            age = a;
+
+            num1 = n1;
+            num2 = n2;
+        }
+
+        public string getTimeString()
+        {
+            return year.ToString("###,###");
+        }
+
+        public override string ToString()
+        {
+            string s = "";
+
+            switch(eventType)
+            {
+                case CIVILIZATION_ADVANCES:
+                    return s + "Civilization enters the " + age.name + ".";
+                case POPULATION:
+                    if(num1 < 100000)
+                    {
+                        return s + ("Current Population is " + num1.ToString("###,###"));
+                    }
+                    else
+                    {
+                        return s + ("Current Population is " + (num1 / 1000000).ToString("###,###.##") + " Million");
+                    }
+                default:
+                    return s;
+            }
+        }
+    }
+}
