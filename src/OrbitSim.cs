@@ -81,7 +81,7 @@ public class FluxInfo
 		}
 		
 		public void addFlux (double f) {
-			if (lastAdd > 10) {
+			if (lastAdd > 10 || flux.Count == 0) {
 				flux.Add((float) f);
 				lastAdd = 0;
 			}

@@ -49,6 +49,10 @@ namespace SystemReport
         public double kgMass;
         public double density;
         public double volume;
+        /// <summary>
+        /// Set by TableWriter once the planet has its row, so it is written only once.
+        /// </summary>
+        public bool tabled;
 
         /// <summary>
         /// Gives every field a neutral default and always creates an empty allTemps list, so

@@ -95,8 +95,8 @@ namespace SystemReport
                 {
                     if(ppc.map || ppc.orbit || ppc.misc)
                     {
-                        Directory.CreateDirectory("images\\" + ss.name);
-                        Directory.CreateDirectory("images\\"+ss.name+"\\"+ppc.so.getSafeName());
+                        Directory.CreateDirectory(Path.Combine("images", ss.name));
+                        Directory.CreateDirectory(Path.Combine("images", ss.name, ppc.so.getSafeName()));
                     }
                 }
                 catch(Exception ex)
