@@ -154,6 +154,8 @@ namespace SystemReport.Tests
             Assert.Contains("The star system forms.", page);
             Assert.Contains("Habitablity Rating", page);
             Assert.Matches("Total Stellar Masses</td><td class = \"planetTableData\">1[.,]00 ", page);
+            Dictionary<string, string> stats = csvRow("systems.csv", "Sol");
+            Assert.Equal(new[] { "7", "1", "3", "4", "1", "1" }, new[] { stats["Planets"], stats["Dwarf Planets"], stats["Asteroids"], stats["Major Moons"], stats["Minor Moons"], stats["Worlds with Life"] });
 
             run(null, "Sol.sc");
             Assert.Equal(planets, File.ReadAllText("planets.csv"));
