@@ -320,9 +320,13 @@ namespace SystemReport
             cetaceans.addAnd(mammals);
             cetaceans.addAnd(fish);
 
+            birds.addAnd(reptile);
+
             lifeList.Add(flowers);
             lifeList.Add(reptile);
             lifeList.Add(mammals);
+            lifeList.Add(cetaceans);
+            lifeList.Add(birds);
 
             Life compReptile = new Life("Complex Reptiles / Dinosaurs", 220, 0.25);
             primateReptiles = new Life("Primate Reptiles", 500, 0.65);

@@ -56,6 +56,7 @@ namespace SystemReport
             evoPoints = 0;
             friendlyness = (0.5 + r.NextDouble()) * 1.2;
             rTime = (eTime * friendlyness) * 10.0;
+            rate = 1000.0 / rTime;
 
             active = false;
             done = false;
@@ -127,6 +128,7 @@ namespace SystemReport
                 {
                     active = true;
                     tick();
+                    return;
                 }
                 else
                     return;

@@ -200,7 +200,7 @@ namespace SystemReport
             goals.Add(new MiningGoal("Tc", 1));
             goals.Add(new MiningGoal("Ru", 400));
             goals.Add(new MiningGoal("Rh", 100));
-            goals.Add(new MiningGoal("Rh", 375));
+            goals.Add(new MiningGoal("Pd", 375));
             goals.Add(new MiningGoal("Ag", 80));
             goals.Add(new MiningGoal("Cd", 350));
             goals.Add(new MiningGoal("In", 45));

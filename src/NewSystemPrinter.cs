@@ -471,7 +471,7 @@ namespace SystemReport
             addPlanetDataCell(Helper.getF(p.highTemp).ToString("F2"));
 
             addLine("</tr>");
-            addLine("</td></table>");
+            addLine("</table></td></tr>");
             if (p.hasRings)
             {
                 addLine("<tr class = \"planetTable\"><td colspan = 6 class = \"planetTableSectionHeader\">Rings</td></tr>");
@@ -1001,11 +1001,11 @@ namespace SystemReport
                 {
                     addPlanetDataCell("N/A");
                     addPlanetDataCell("N/A");
-                    addPlanetDataCell("N/A");
                 }
                 addLine("</tr>");
             }
-            addLine("</table></td>");
+            if (inWrote)
+                addLine("</table></td>");
             add("</tr></table>");
         }
 

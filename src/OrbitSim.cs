@@ -99,7 +99,7 @@ public class FluxInfo
 			double delta = n * t;
 			meanAnomaly += delta;
 			if (meanAnomaly > 360) {
-				meanAnomaly -= 360;
+				meanAnomaly %= 360;
 			}
 		}
 		
@@ -258,7 +258,8 @@ public class FluxInfo
 			TemperatureCalc.totalTicks = h;
 			System.DateTime start = System.DateTime.Now;
 			
-			while (t < maxTime)
+			//at least one tick, so that a system of static orbits gets its flux too
+			do
 			{
 				calculatePosition(primary);
 				for (int i = 0;i < allObjects.Count;i++) {
@@ -275,7 +276,7 @@ public class FluxInfo
 				if (ticks % 5000 == 0) {
 					TemperatureCalc.ticks = ticks;
 				}
-			}
+			} while (t < maxTime);
 			System.DateTime end = System.DateTime.Now;
 			TimeSpan answer = end - start;
 			TemperatureCalc.te = answer;
@@ -571,9 +572,9 @@ public class FluxInfo
             {
                 switch (i)
                 {
-                    case 0: _x += value; break;
-                    case 1: _y += value; break;
-                    case 2: _z += value; break;
+                    case 0: _x = value; break;
+                    case 1: _y = value; break;
+                    case 2: _z = value; break;
                     default: throw new IndexOutOfRangeException();
                 }
             }

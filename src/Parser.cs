@@ -9,6 +9,7 @@
  */
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 using System.IO;
 
@@ -37,23 +38,29 @@ namespace SystemReport
         {
             system = new StarSystem();
             StreamReader i = new StreamReader(file);
-            // Peek returns -1 only at end of stream, so the loop ends once every object block has
-            // been consumed; trailing blank lines make parseObject return null.
-            while (i.Peek() > -1)
+            try
             {
-                SpaceObject o = parseObject(i);
-                // Comets, objects with unreadable orbits and empty reads come back as null and are
-                // skipped without being added.
-                if (o == null)
-                    continue;
-                // Order in the file matters: the first object that survives parsing becomes the
-                // primary, whatever its kind.
-                if(system.primary == null)
-                    system.setPrimary(o);
-                else
-                    system.addObject(o);
+                // Peek returns -1 only at end of stream, so the loop ends once every object block has
+                // been consumed; trailing blank lines make parseObject return null.
+                while (i.Peek() > -1)
+                {
+                    SpaceObject o = parseObject(i);
+                    // Comets, objects with unreadable orbits and empty reads come back as null and are
+                    // skipped without being added.
+                    if (o == null)
+                        continue;
+                    // Order in the file matters: the first object that survives parsing becomes the
+                    // primary, whatever its kind.
+                    if(system.primary == null)
+                        system.setPrimary(o);
+                    else
+                        system.addObject(o);
+                }
             }
-            i.Close();
+            finally
+            {
+                i.Close();
+            }
             system.sort();
             return system;
         }    
@@ -108,15 +115,15 @@ namespace SystemReport
                 // unparsable number drops the whole object instead of leaving it half-filled.
                 try
                 {
-                    o.semiMajorAxis = double.Parse(orbit["semimajoraxis"]);
-                    o.period = double.Parse(orbit["period"]);
-                    o.eccentricity = double.Parse(orbit["eccentricity"]);
-                    o.inclination = double.Parse(orbit["inclination"]);
+                    o.semiMajorAxis = double.Parse(orbit["semimajoraxis"], CultureInfo.InvariantCulture);
+                    o.period = double.Parse(orbit["period"], CultureInfo.InvariantCulture);
+                    o.eccentricity = double.Parse(orbit["eccentricity"], CultureInfo.InvariantCulture);
+                    o.inclination = double.Parse(orbit["inclination"], CultureInfo.InvariantCulture);
                     o.parentName = entries["parentbody"];
-                    o.argOfPericenter = double.Parse(orbit["argofpericenter"]);
-                    o.ascendingNode = double.Parse(orbit["ascendingnode"]);
-                    o.meanAnomaly = double.Parse(orbit["meananomaly"]);
-                    o.eqAscendNode = double.Parse(entries["eqascendnode"]);
+                    o.argOfPericenter = double.Parse(orbit["argofpericenter"], CultureInfo.InvariantCulture);
+                    o.ascendingNode = double.Parse(orbit["ascendingnode"], CultureInfo.InvariantCulture);
+                    o.meanAnomaly = double.Parse(orbit["meananomaly"], CultureInfo.InvariantCulture);
+                    o.eqAscendNode = double.Parse(entries["eqascendnode"], CultureInfo.InvariantCulture);
                     // A zero period is treated like an explicit static orbit.
                     if (o.period == 0)
                         o.isStatic = true;
@@ -141,12 +148,12 @@ namespace SystemReport
                 Star s = (Star)o;
                 o.type = 2;
                 s.setClass(entries["class"]);
-                s.mass = double.Parse(entries["mass"]);
-                s.radius = double.Parse(entries["radius"]);
-                s.age = double.Parse(entries["age"]);
-                s.luminosity = double.Parse(entries["luminosity"]);
-                s.rotationPeriod = double.Parse(entries["rotationperiod"]);
-                s.obliquity = double.Parse(entries["obliquity"]);
+                s.mass = double.Parse(entries["mass"], CultureInfo.InvariantCulture);
+                s.radius = double.Parse(entries["radius"], CultureInfo.InvariantCulture);
+                s.age = double.Parse(entries["age"], CultureInfo.InvariantCulture);
+                s.luminosity = double.Parse(entries["luminosity"], CultureInfo.InvariantCulture);
+                s.rotationPeriod = double.Parse(entries["rotationperiod"], CultureInfo.InvariantCulture);
+                s.obliquity = double.Parse(entries["obliquity"], CultureInfo.InvariantCulture);
                 s.temperature = TemperatureCalc.getStarTemp(s);
                 s.totalFlux = TemperatureCalc.getStarFlux(s);
             }
@@ -161,16 +168,16 @@ namespace SystemReport
                 o.type = 3;
                 Planet p = (Planet)o;
                 p.planetClass = entries["class"];
-                p.albedo = double.Parse(entries["albedo"]);
-                p.mass = double.Parse(entries["mass"]);
-                p.radius = double.Parse(entries["radius"]);
+                p.albedo = double.Parse(entries["albedo"], CultureInfo.InvariantCulture);
+                p.mass = double.Parse(entries["mass"], CultureInfo.InvariantCulture);
+                p.radius = double.Parse(entries["radius"], CultureInfo.InvariantCulture);
                 // -1 marks a missing rotation period until it is replaced further down.
                 if(entries.ContainsKey("rotationperiod"))
-                    p.rotationPeriod = double.Parse(entries["rotationperiod"]);
+                    p.rotationPeriod = double.Parse(entries["rotationperiod"], CultureInfo.InvariantCulture);
                 else
                     p.rotationPeriod = -1;
                 if(entries.ContainsKey("obliquity"))
-                    p.obliquity = double.Parse(entries["obliquity"]);
+                    p.obliquity = double.Parse(entries["obliquity"], CultureInfo.InvariantCulture);
                 p.type = 3;
                 // Asteroids are flagged as dwarfs too, so the renamer gives them dwarf
                 // designations rather than asteroid ones.
@@ -200,20 +207,20 @@ namespace SystemReport
                 // A pressure entry requires a model entry in the same section.
                 if(atmosphere.ContainsKey("pressure"))
                 {
-                    p.atmoPressure = double.Parse(atmosphere["pressure"]);
+                    p.atmoPressure = double.Parse(atmosphere["pressure"], CultureInfo.InvariantCulture);
                     p.atmoType = atmosphere["model"];
                 }
                 if(atmosphere.ContainsKey("greenhouse"))
                 {
-                    p.greenhouseEffect = double.Parse(atmosphere["greenhouse"]);
+                    p.greenhouseEffect = double.Parse(atmosphere["greenhouse"], CultureInfo.InvariantCulture);
                 }
                 // Rings are recorded only when an inner radius is given, and an outer radius must
                 // then be present too.
                 if(rings.ContainsKey("innerradius"))
                 {
                     p.hasRings = true;
-                    p.innerRings = double.Parse(rings["innerradius"]);
-                    p.outerRings = double.Parse(rings["outerradius"]);
+                    p.innerRings = double.Parse(rings["innerradius"], CultureInfo.InvariantCulture);
+                    p.outerRings = double.Parse(rings["outerradius"], CultureInfo.InvariantCulture);
                 }
                 // A missing rotation period falls back to the orbital period times 24 times
                 // 365.25; for example a period of 1 gives 8766.
@@ -283,10 +290,10 @@ namespace SystemReport
                 else
                 {
                     // Only two-part lines are kept; a lone section name or brace splits into one
-                    // part and is ignored.
+                    // part and is ignored. A repeated key keeps its last value.
                     string[] temp = split(line, new char[]{' '});
                     if (temp.Length == 2)
-                        general.Add(temp[0].Trim().ToLower(), temp[1]);
+                        general[temp[0].Trim().ToLower()] = temp[1];
 
                 }
             }
@@ -295,7 +302,8 @@ namespace SystemReport
 
         /// <summary>
         /// Reads key/value lines into dic until a line that is only a closing brace; a repeated key
-        /// keeps its last value, keys are lowercased and values are kept as written.
+        /// keeps its last value, keys are lowercased and values are kept as written. A nested
+        /// block is read to its own closing brace and left out.
         /// </summary>
         public void parseSection(StreamReader i, Dictionary<string, string> dic)
         {
@@ -303,6 +311,8 @@ namespace SystemReport
             while (line.Trim() != "}")
             {
                 line = getLine(i);
+                if (line.Trim() == "{")
+                    parseSection(i, new Dictionary<string, string>());
                 string[] temp = split(line, new char[] { ' ' });
                 if (temp.Length == 2)
                 {

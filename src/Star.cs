@@ -85,12 +85,11 @@ namespace SystemReport
                 return;
             }
             stellarClass = s.Substring(0, i); //Will always be O,B,Fetc - single char
-            // With the digit last, as in 'G2', the subclass stays -1.
-            if (i + 1 == s.Length) //If it's +1 length then this is a weird character flag
-                //on the class type (ia-0, d-wf, etc)
-                return;
             if (char.IsDigit(s[i]))
                 stellarSubclass = int.Parse("" + s[i]);
+            // With the digit last, as in 'G2' or 'DA2', there is no rating to read.
+            if (i + 1 == s.Length)
+                return;
             // 'G2V' returns here with subclass 2 and no rating, while 'G2 V' goes on: the space at
             // i+1 is skipped and the rating is 'V'.
             if (i + 2 == s.Length)

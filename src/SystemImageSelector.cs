@@ -101,7 +101,8 @@ namespace SystemReport
                 }
                 catch(Exception ex)
                 {
-                    Console.WriteLine(ex.ToString());
+                    MessageBox.Show(ex.Message);
+                    return;
                 }
             }
 

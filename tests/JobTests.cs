@@ -135,6 +135,11 @@ namespace SystemReport.Tests
 
             run(x => x.seTempCheckBox.Checked = false, "Sol.sc");
             Assert.NotEqual(mean, double.Parse(csvRow("planets.csv", "Earth")["Mean Temp K"]));
+
+            File.WriteAllText("Still.sc", File.ReadAllText(data("Lonely.sc")).Replace("Period  0.05", "Period  0"));
+            f.processFiles(new[] { "Still.sc" });
+            Assert.Equal("Written: Lonely.", f.statusLabel.Text);
+            Assert.InRange(double.Parse(csvRow("planets.csv", "Lonely b")["Mean Temp K"]), 200, 1000);
         }
 
         [Fact]

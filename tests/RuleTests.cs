@@ -3,8 +3,10 @@
  * designations and random names, the belt finder, habitability classes and planet class codes.
  */
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.Linq;
+using System.Threading;
 using Xunit;
 
 namespace SystemReport.Tests
@@ -68,6 +70,24 @@ namespace SystemReport.Tests
             Parser parser = new Parser();
             Assert.Equal(new[] { "earth", "is nice" }, parser.split("     earth  is   nice", new[] { ' ' }));
             Assert.Equal(new[] { "Mass" }, parser.split("  Mass ", new[] { ' ' }));
+
+            StarSystem nested = parse(obj("Star", "Solo", null, 0, STAR)
+                + obj("Planet", "Misty", "Solo", 1, rock(1, 6000) + "    Atmosphere\n    {\n        Model \"Mars\"\n        Composition\n        {\n            CO2 95\n        }\n        Pressure 0.5\n    }\n")
+                + obj("Planet", "Next", "Solo", 2, rock(1, 6000)));
+            Assert.Equal(new[] { "Misty", "Next" }, nested.primary.children.Select(c => c.name));
+            Assert.Equal(0.5, ((Planet)nested.getObject("Misty")).atmoPressure);
+
+            CultureInfo culture = Thread.CurrentThread.CurrentCulture;
+            Thread.CurrentThread.CurrentCulture = new CultureInfo("de-DE");
+            try
+            {
+                earth = (Planet)parseSample("Sol.sc").getObject("Earth");
+            }
+            finally
+            {
+                Thread.CurrentThread.CurrentCulture = culture;
+            }
+            Assert.Equal(new[] { 0.3, 23.44, 1.0 }, new[] { earth.albedo, earth.obliquity, earth.semiMajorAxis });
         }
 
         [Fact]
@@ -88,7 +108,7 @@ namespace SystemReport.Tests
         public void StarClass_SplitsClassSubclassAndRatingAndGivesTheTemperature()
         {
             TemperatureCalc.setupStarTemps();
-            string[] classes = { "G2 V", "G2V", "G V", "G2", "WD", "K1 III", "DA", "X" };
+            string[] classes = { "G2 V", "G2V", "G V", "G2", "WD", "K1 III", "DA", "DA2", "X" };
             List<string> split = new List<string>();
             List<int> temps = new List<int>();
             foreach (string c in classes)
@@ -99,8 +119,8 @@ namespace SystemReport.Tests
                 if (c != "G2V" && c != "G2")
                     temps.Add(TemperatureCalc.getStarTemp(s));
             }
-            Assert.Equal(new[] { "G|2|V", "G|2|", "G|9|V", "G|-1|", "WD|-1|", "K|1|III", "DA|-1|", "X|-1|" }, split);
-            Assert.Equal(new[] { 5860, 5410, 0, 4600, 32000, 3 }, temps);
+            Assert.Equal(new[] { "G|2|V", "G|2|", "G|9|V", "G|2|", "WD|-1|", "K|1|III", "DA|-1|", "DA|2|", "X|-1|" }, split);
+            Assert.Equal(new[] { 5860, 5410, 0, 4600, 32000, 47300, 3 }, temps);
         }
 
         [Fact]
@@ -218,6 +238,29 @@ namespace SystemReport.Tests
             Assert.Equal((0.00004 * Helper.EARTH_MASS) / ((ss.getObject("a1") as Planet).volume + (ss.getObject("a2") as Planet).volume) / 1000, inner.density, 6);
             Assert.Equal("a3", belts[1].objects.Single().name);
             Assert.Empty(belts[1].minorP);
+        }
+
+        [Fact]
+        public void Biosphere_EveryLifeformCanEvolveAfterItsForebearsAndAResetStartsAfresh()
+        {
+            List<string> evolved = new List<string>();
+            for (int seed = 1; seed <= 20; seed++)
+            {
+                SystemFluff.reset();
+                SystemFluff.setupRandom(seed);
+                Biosphere bs = new Biosphere(new Planet(), 4.6e9);
+                bs.GenerateBiosphere();
+                List<string> lives = bs.timeLine.Select(e => e.lifeString).ToList();
+                if (lives.Contains("Birds"))
+                    Assert.True(lives.IndexOf("Reptiles") < lives.IndexOf("Birds"));
+                evolved.AddRange(lives);
+            }
+            Assert.Contains("Birds", evolved);
+            Assert.Contains("Cetaceans", evolved);
+
+            Life life = new Life("Fish", 500);
+            life.reset();
+            Assert.Equal(1000.0 / life.rTime, life.rate);
         }
 
         /// <summary>
