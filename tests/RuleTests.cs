@@ -252,7 +252,7 @@ namespace SystemReport.Tests
                 bs.GenerateBiosphere();
                 List<string> lives = bs.timeLine.Select(e => e.lifeString).ToList();
                 if (lives.Contains("Birds"))
-                    Assert.True(lives.IndexOf("Reptiles") < lives.IndexOf("Birds"));
+                    Assert.InRange(lives.IndexOf("Reptiles"), 0, lives.IndexOf("Birds"));
                 evolved.AddRange(lives);
             }
             Assert.Contains("Birds", evolved);
