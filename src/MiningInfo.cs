@@ -67,7 +67,7 @@ namespace SystemReport
             }
             else if(score == 0)
             {
-                num = ((int) Math.Round(0.0));
+                num = 0;
             }
             else if (score == 1)
             {

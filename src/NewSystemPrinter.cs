@@ -315,7 +315,7 @@ namespace SystemReport
 
         void printPlanet(Planet p)
         {
-            SpaceObject o = (SpaceObject)p;
+            SpaceObject o = p;
             if (p.parent.type == 1 && p.parent.hasStarChildren == false && p == p.parent.children[0])
             {
                 o = p.parent;

@@ -327,7 +327,7 @@ namespace SystemReport
 
         public static double getStarFlux(Star s)
         {
-            double temp = (Math.Pow((double)s.temperature, 4) * 0.000000056704);
+            double temp = (Math.Pow(s.temperature, 4) * 0.000000056704);
             double ts = 12.566370614359172 * Math.Pow(s.radius * 1000, 2);
             return temp * ts;
         }
