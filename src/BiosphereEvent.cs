@@ -47,7 +47,6 @@ namespace SystemReport
 
         public string getEventString()
         {
-            string baseS =(Math.Round(when+0.0) / 1000000).ToString("###,###,###,###.0") + " million years ago: ";
             string s = "";
             switch(what)
             {

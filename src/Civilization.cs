@@ -144,8 +144,7 @@ namespace SystemReport
              */
             if(ind > popluation)
             {
-                double temp = popGrowth;
-                popGrowth -= ((ind / popluation) - 1) * (temp / 2);
+                popGrowth -= ((ind / popluation) - 1) * (popGrowth / 2);
             }
 
             if(popGrowth <= 0)

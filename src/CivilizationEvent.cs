@@ -28,23 +28,21 @@ namespace SystemReport
 
         public override string ToString()
         {
-            string s = "";
-
             switch(eventType)
             {
                 case CIVILIZATION_ADVANCES:
-                    return s + "Civilization enters the " + age.name + ".";
+                    return "Civilization enters the " + age.name + ".";
                 case POPULATION:
                     if(num1 < 100000)
                     {
-                        return s + ("Current Population is " + num1.ToString("###,###"));
+                        return "Current Population is " + num1.ToString("###,###");
                     }
                     else
                     {
-                        return s + ("Current Population is " + (num1 / 1000000).ToString("###,###.##") + " Million");
+                        return "Current Population is " + (num1 / 1000000).ToString("###,###.##") + " Million";
                     }
                 default:
-                    return s;
+                    return "";
             }
         }
     }

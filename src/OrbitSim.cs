@@ -245,7 +245,7 @@ public class FluxInfo
 			
 			//runs two star systems at 2x time to compensate for both stars orbiting each other.
 			if (stars.Count != 1) {
-				maxTime *= stars.Count/1;
+				maxTime *= stars.Count;
 			}
 			
 			double t = 0;
@@ -278,8 +278,7 @@ public class FluxInfo
 				}
 			} while (t < maxTime);
 			System.DateTime end = System.DateTime.Now;
-			TimeSpan answer = end - start;
-			TemperatureCalc.te = answer;
+			TemperatureCalc.te = end - start;
 		}
 		
 		private void calculateTimes () {
@@ -358,8 +357,7 @@ public class FluxInfo
             if (p.parent != null)
             {
                 double trueAnomaly = getTrueAnomaly(p);
-                double semiMajorAxisR = p.semiMajorAxis;
-                double numer = semiMajorAxisR * (1 - p.eccentricity * p.eccentricity);
+                double numer = p.semiMajorAxis * (1 - p.eccentricity * p.eccentricity);
                 double denom = 1 + p.eccentricity * Math.Cos(trueAnomaly); // Orbit Equation
                 double r = numer / denom;
                 double x = r * (Math.Cos(p.ascendingNode) * Math.Cos(p.argOfPericenter + trueAnomaly) - Math.Sin(p.ascendingNode) * Math.Sin(p.argOfPericenter + trueAnomaly) * Math.Cos(p.inclination));
@@ -429,7 +427,6 @@ public class FluxInfo
             double retVal;
             double err;
             bool b1 = false;
-            bool b = false;
             if (M == 0)
             {
                 //0 anomaly = 0 distance regardless of everything
@@ -473,7 +470,6 @@ public class FluxInfo
                     err = retVal - e * Math.Sin(retVal) - M;
                     while ((Math.Abs(err) > etol) && (j < 1000))
                     {
-                        b = true;
                         retVal -= err / (1.0 - e * Math.Cos(retVal));
                         err = retVal - e * Math.Sin(retVal) - M;
                         j++;
@@ -484,7 +480,6 @@ public class FluxInfo
                     err = e * Math.Sinh(retVal) - retVal - M;
                     while ((Math.Abs(err) > etol) && (j < 1000))
                     {
-                        b = true;
                         retVal -= err / (e * Math.Cosh(retVal) - 1.0);
                         err = e * Math.Sinh(retVal) - retVal - M;
                         j++;

@@ -77,9 +77,8 @@ namespace SystemReport
                 stellarClass = s;
                 if (stellarClass.Contains(" "))
                 {
-                    string temp = stellarClass;
-                    stellarClass = "" + temp[0];
-                    luminosityRating = temp.Substring(2);
+                    stellarClass = "" + s[0];
+                    luminosityRating = s.Substring(2);
                     stellarSubclass = 9;
                 }
                 return;

@@ -11,9 +11,8 @@ namespace SystemReport
 
         public static void WriteTables(StarSystem ss, SystemFluff sf)
         {
-            SystemStats ss2 = sf.stats;
-            WriteSystem(ss, ss2);
-            WriteStars(ss, ss2);
+            WriteSystem(ss, sf.stats);
+            WriteStars(ss, sf.stats);
         }
 
 

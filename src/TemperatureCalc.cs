@@ -15,11 +15,8 @@ namespace SystemReport
 
         public static void calculateSystemTemperatures(StarSystem ss)
         {
-            int type = getSystemType(ss);
             OrbitSim os = new OrbitSim(ss, TemperatureCalc.spaceEngineTempMode);
-            DateTime n = DateTime.Now;
             os.doSim();
-            DateTime p = DateTime.Now;
             passFluxes(os);
             calculateTemps(ss);
         }
@@ -57,7 +54,7 @@ namespace SystemReport
 
                 sma = Helper.AUtoMeters(sma);
 
-                double highAt, avgAt, lowAt;
+                double avgAt;
                 double apoa = sma * (1 + ecc),
                        peri = sma * (1 - ecc);
 
@@ -205,7 +202,7 @@ namespace SystemReport
         public static void setupStarTemps()
         {
             Dictionary<String, int[]> v;
-            v = v = new Dictionary<String, int[]>();
+            v = new Dictionary<String, int[]>();
             starTemps = new Dictionary<String, Dictionary<string, int[]>>();
 
             v.Add("T", new int[] { 1425, 1350, 1275, 1200, 1140, 1080, 1020, 900, 800, 750 });
@@ -347,8 +344,7 @@ namespace SystemReport
 
         public static double getFluxFromTemp(double temp)
         {
-            double x1 = Math.Pow(temp, 4) * 5.6704E-8;
-            return x1 * 4;
+            return Math.Pow(temp, 4) * 5.6704E-8 * 4;
         }
     }
 }
