@@ -557,9 +557,9 @@ public class FluxInfo
             {
                 switch (i)
                 {
-                    case 0: return _x;
-                    case 1: return _y;
-                    case 2: return _z;
+                    case X: return _x;
+                    case Y: return _y;
+                    case Z: return _z;
                     default: throw new IndexOutOfRangeException();
                 }
             }
@@ -567,9 +567,9 @@ public class FluxInfo
             {
                 switch (i)
                 {
-                    case 0: _x = value; break;
-                    case 1: _y = value; break;
-                    case 2: _z = value; break;
+                    case X: _x = value; break;
+                    case Y: _y = value; break;
+                    case Z: _z = value; break;
                     default: throw new IndexOutOfRangeException();
                 }
             }

@@ -146,7 +146,7 @@ namespace SystemReport
                 // type is set after it.
                 o = new Star(o);
                 Star s = (Star)o;
-                o.type = 2;
+                o.type = SpaceObjectType.STAR;
                 s.setClass(entries["class"]);
                 s.mass = double.Parse(entries["mass"], CultureInfo.InvariantCulture);
                 s.radius = double.Parse(entries["radius"], CultureInfo.InvariantCulture);
@@ -165,7 +165,7 @@ namespace SystemReport
             {
                 // Any other kind, including asteroids and dwarf planets, becomes a Planet.
                 o = new Planet(o);
-                o.type = 3;
+                o.type = SpaceObjectType.PLANET;
                 Planet p = (Planet)o;
                 p.planetClass = entries["class"];
                 p.albedo = double.Parse(entries["albedo"], CultureInfo.InvariantCulture);
@@ -178,7 +178,7 @@ namespace SystemReport
                     p.rotationPeriod = -1;
                 if(entries.ContainsKey("obliquity"))
                     p.obliquity = double.Parse(entries["obliquity"], CultureInfo.InvariantCulture);
-                p.type = 3;
+                p.type = SpaceObjectType.PLANET;
                 // Asteroids are flagged as dwarfs too, so the renamer gives them dwarf
                 // designations rather than asteroid ones.
                 if(inf[0].Trim().ToLower() == "asteroid")

@@ -34,7 +34,7 @@ namespace SystemReport
             {
                 bs = new Biosphere(p, SystemFluff.sFluff.systemAge);
                 bs.GenerateBiosphere();
-                if (bs.timeLine[bs.timeLine.Count - 1].what == 9) //sapience
+                if (bs.timeLine[bs.timeLine.Count - 1].what == BiosphereEvent.SAPIENCE)
                 {
                     civ = new Civilization(bs.yearsToGo,bs.primates.done,bs.primateReptiles.done,bs.primateBirds.done);
                 }

@@ -82,7 +82,7 @@ namespace SystemReport
             p.addChild(o);
 
             // if the object is a star, then set it to be a star.
-            if (o.type == 2)
+            if (o.type == SpaceObjectType.STAR)
             {
                 o.setStar(true);
             }
@@ -129,7 +129,7 @@ namespace SystemReport
                 f.Write("<br />");
 
             }
-            else if (o.type == 2)
+            else if (o.type == SpaceObjectType.STAR)
             {
                 for (int i = 0; i < indent; i++)
                 {
@@ -140,7 +140,7 @@ namespace SystemReport
                     ". (" + s.temperature + "K, " + s.totalFlux + "W ) " + s.radius * 2 + " km, " + s.mass + " solar Masses");
                 f.Write("<br />");
             }
-            else if (o.type == 3)
+            else if (o.type == SpaceObjectType.PLANET)
             {
                 Planet p = (Planet)o;
                 // Asteroids print no line of their own, but printChildren still visits their

@@ -23,7 +23,7 @@ namespace SystemReport
 
         private static void calculateSimpleSystem(StarSystem ss)
         {
-            List<SpaceObject> stars = ss.primary.getObjectType(2, 2, null);
+            List<SpaceObject> stars = ss.primary.getObjectType(SpaceObjectType.STAR, 2, null);
 
             double flux = 0;
             for(int i = 0; i < stars.Count; ++i)
@@ -71,7 +71,7 @@ namespace SystemReport
                 {
                     for(int j = 0; j < p.children.Count; ++j)
                     {
-                        if(p.children[j].type == 3)
+                        if(p.children[j].type == SpaceObjectType.PLANET)
                         {
                             Planet m = (Planet)p.children[j];
                             m.lowTemp = getPlanetTemp(highConstant, m.albedo, m.greenhouseEffect);
@@ -85,7 +85,7 @@ namespace SystemReport
                 {
                     for (int j = 0; j < p.parent.children.Count; ++j)
                     {
-                        if (p.parent.children[j].type == 3)
+                        if (p.parent.children[j].type == SpaceObjectType.PLANET)
                         {
                             Planet m = (Planet)p.parent.children[j];
                             m.lowTemp = getPlanetTemp(highConstant, m.albedo, m.greenhouseEffect);
@@ -101,7 +101,7 @@ namespace SystemReport
 
         public static int getSystemType(StarSystem ss)
         {
-            List<SpaceObject> stars = ss.primary.getObjectType(2, 2, null);
+            List<SpaceObject> stars = ss.primary.getObjectType(SpaceObjectType.STAR, 2, null);
 
             if(stars.Count == 1)
             {
@@ -325,14 +325,14 @@ namespace SystemReport
         public static double getStarFlux(Star s)
         {
             double temp = (Math.Pow(s.temperature, 4) * 0.000000056704);
-            double ts = 12.566370614359172 * Math.Pow(s.radius * 1000, 2);
+            double ts = 4 * Math.PI * Math.Pow(s.radius * 1000, 2);
             return temp * ts;
         }
 
 
         public static double getStellarConstant(double starFlux, double distance)
         {
-            double ds = 12.566370614359172 * (distance * distance);
+            double ds = 4 * Math.PI * (distance * distance);
             return starFlux / ds;
         }
 
