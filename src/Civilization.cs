@@ -38,7 +38,7 @@ namespace SystemReport
 
         
         public double maxCap;
-        public double ic;
+        public double industrialCapacity;
 
         Random r;
 
@@ -138,7 +138,7 @@ namespace SystemReport
 
             double ind = laborPop * ages[currentAge].industryYield * (industralAbility / 100.0);
 
-            ic = ind;
+            industrialCapacity = ind;
             /*
              * If industry produces more goods than the population, the growth rate is lowered.
              */

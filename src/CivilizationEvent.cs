@@ -9,15 +9,15 @@ namespace SystemReport
         long year;
         Age age;
 
-        double num1, num2;
+        double population, num2;
 
-        public CivilizationEvent(int what, long when, Age a, double n1 = 0, double n2 = 0)
+        public CivilizationEvent(int what, long when, Age a, double population = 0, double n2 = 0)
         {
             eventType = what;
             year = when;
             age = a;
 
-            num1 = n1;
+            this.population = population;
             num2 = n2;
         }
 
@@ -33,13 +33,13 @@ namespace SystemReport
                 case CIVILIZATION_ADVANCES:
                     return "Civilization enters the " + age.name + ".";
                 case POPULATION:
-                    if(num1 < 100000)
+                    if(population < 100000)
                     {
-                        return "Current Population is " + num1.ToString("###,###");
+                        return "Current Population is " + population.ToString("###,###");
                     }
                     else
                     {
-                        return "Current Population is " + (num1 / 1000000).ToString("###,###.##") + " Million";
+                        return "Current Population is " + (population / 1000000).ToString("###,###.##") + " Million";
                     }
                 default:
                     return "";

@@ -58,46 +58,46 @@ namespace SystemReport
 
             score += minorMod;
             
-            int num = 0;
+            int depositCount = 0;
 
             if (score <= -1)
             {
-                num = 0;
+                depositCount = 0;
                 score = -1;
             }
             else if(score == 0)
             {
-                num = 0;
+                depositCount = 0;
             }
             else if (score == 1)
             {
-                num = r.Next(0, 2);
+                depositCount = r.Next(0, 2);
             }
             else if (score == 2)
             {
-                num = r.Next(1, 3);
+                depositCount = r.Next(1, 3);
             }
             else if (score == 3)
             {
-                num = r.Next(2, 5);
+                depositCount = r.Next(2, 5);
             }
             else if(score == 4)
             {
-                num = r.Next(3, 6);
+                depositCount = r.Next(3, 6);
             }
             else if (score == 5)
             {
-                num = r.Next(4, 7);
+                depositCount = r.Next(4, 7);
             }
             else if(score > 5)
             {
-                num = r.Next(5, 11);
+                depositCount = r.Next(5, 11);
                 score = 6;
             }
             
             quality = score;
 
-            if(num == 0)
+            if(depositCount == 0)
             {
                 noteworthyContents.Add("None");
             }
@@ -111,7 +111,7 @@ namespace SystemReport
                     totalCommon += goals[i].commonness;
                 }
 
-                for (int i = 0; i < num; i++)
+                for (int i = 0; i < depositCount; i++)
                 {
                     int mr = r.Next(0, totalCommon);
 

@@ -583,7 +583,7 @@ namespace SystemReport
                     }
 
                     addLine("</tr><tr class = \"planetTable\">");
-                    addPlanetCell("Industrial Output", p.fluff.civ.ic.ToString("###,###,###,###,###,###,###.00") + " metric tons", 5);
+                    addPlanetCell("Industrial Output", p.fluff.civ.industrialCapacity.ToString("###,###,###,###,###,###,###.00") + " metric tons", 5);
 
                     addLine("</tr><tr class = \"planetTable\">");
                     addPlanetHeadCell("Species Infomation - Human = 100", 6);

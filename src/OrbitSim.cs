@@ -278,7 +278,7 @@ public class FluxInfo
 				}
 			} while (t < maxTime);
 			System.DateTime end = System.DateTime.Now;
-			TemperatureCalc.te = end - start;
+			TemperatureCalc.simulationTime = end - start;
 		}
 		
 		private void calculateTimes () {
@@ -426,7 +426,7 @@ public class FluxInfo
             double M = p.meanAnomalyPied();
             double retVal;
             double err;
-            bool b1 = false;
+            bool negate = false;
             if (M == 0)
             {
                 //0 anomaly = 0 distance regardless of everything
@@ -445,7 +445,7 @@ public class FluxInfo
                 if (M < 0)
                 { 
                     M = -M;
-                    b1 = false;
+                    negate = false;
                 }
                 retVal = M;
                 double etol = THRESH * Math.Abs(1 - e);
@@ -486,7 +486,7 @@ public class FluxInfo
                     }
                 }
                 
-                retVal = b1 ? -retVal: retVal;
+                retVal = negate ? -retVal: retVal;
             }
             
             return retVal;

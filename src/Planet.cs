@@ -117,10 +117,10 @@ namespace SystemReport
             // 1000.
             escapeVel = 2.364 * Math.Pow(10, -5) * (radius * 1000.0) * Math.Sqrt(density * 1000.0) / 1000.0;
             // 2. gravity
-            double gravity1 = 6.673 * Math.Pow(10, -11) * kgMass / Math.Pow(radius * 1000, 2);
+            double acceleration = 6.673 * Math.Pow(10, -11) * kgMass / Math.Pow(radius * 1000, 2);
             // Newton's gravitational constant gives surface acceleration in m/s², and dividing by
             // standard gravity 9.80665 expresses it in multiples of g.
-            gravity = gravity1 / 9.80665;
+            gravity = acceleration / 9.80665;
             // 3. axial tilt above 1080 or below -1080, set to zero.
             if (obliquity > 1080 || obliquity < -1080) {
                 obliquity = 0;

@@ -88,34 +88,34 @@ namespace SystemReport
 
             int denom = 4;
 
-            double ans = Math.Pow(1.0 - Math.Abs((densityRatio - 1.0) / (densityRatio + 1.0)), 1.07 / denom);
-            double ans1 = Math.Pow(1.0 - Math.Abs((escapeRatio - 1.0) / (escapeRatio + 1.0)), 0.7 / denom);
-            double ans2 = Math.Pow(1.0 - Math.Abs((radiusRatio - 1.0) / (radiusRatio + 1.0)), 0.57 / denom);
-            double ans3 = Math.Pow(1.0 - Math.Abs((p.avgTemp - 288.0) / (p.avgTemp + 288.0)), 5.58 / denom);
+            double densityFactor = Math.Pow(1.0 - Math.Abs((densityRatio - 1.0) / (densityRatio + 1.0)), 1.07 / denom);
+            double escapeFactor = Math.Pow(1.0 - Math.Abs((escapeRatio - 1.0) / (escapeRatio + 1.0)), 0.7 / denom);
+            double radiusFactor = Math.Pow(1.0 - Math.Abs((radiusRatio - 1.0) / (radiusRatio + 1.0)), 0.57 / denom);
+            double temperatureFactor = Math.Pow(1.0 - Math.Abs((p.avgTemp - 288.0) / (p.avgTemp + 288.0)), 5.58 / denom);
 
-            esi = ans * ans1 * ans2 * ans3;
+            esi = densityFactor * escapeFactor * radiusFactor * temperatureFactor;
 
             denom = 5;
 
-            ans = Math.Pow(1.0 - Math.Abs((densityRatio - 1.0) / (densityRatio + 1.0)), 1.07 / denom);
-            ans1 = Math.Pow(1.0 - Math.Abs((escapeRatio - 1.0) / (escapeRatio + 1.0)), 0.7 / denom);
-            ans2 = Math.Pow(1.0 - Math.Abs((radiusRatio - 1.0) / (radiusRatio + 1.0)), 0.57 / denom);
-            ans3 = Math.Pow(1.0 - Math.Abs((p.avgTemp - 288.0) / (p.avgTemp + 288.0)), 5.58 / denom);
+            densityFactor = Math.Pow(1.0 - Math.Abs((densityRatio - 1.0) / (densityRatio + 1.0)), 1.07 / denom);
+            escapeFactor = Math.Pow(1.0 - Math.Abs((escapeRatio - 1.0) / (escapeRatio + 1.0)), 0.7 / denom);
+            radiusFactor = Math.Pow(1.0 - Math.Abs((radiusRatio - 1.0) / (radiusRatio + 1.0)), 0.57 / denom);
+            temperatureFactor = Math.Pow(1.0 - Math.Abs((p.avgTemp - 288.0) / (p.avgTemp + 288.0)), 5.58 / denom);
 
-            double ans4 = Math.Pow(1.0 - Math.Abs((p.atmoPressure - 1) / (p.atmoPressure + 1)), 5.20 / denom);
-            ans4 = ans4 / 2.0;
+            double pressureFactor = Math.Pow(1.0 - Math.Abs((p.atmoPressure - 1) / (p.atmoPressure + 1)), 5.20 / denom);
+            pressureFactor = pressureFactor / 2.0;
             if (p.planetClass.ToLower().Equals("terra"))
             {
                 if (atmo != null)
                 {
                     if (atmo.isBreathable)
                     {
-                        ans4 = ans4 * 2;
+                        pressureFactor = pressureFactor * 2;
                     }
                 }
             }
 
-            esia = ans * ans1 * ans2 * ans3 * ans4;
+            esia = densityFactor * escapeFactor * radiusFactor * temperatureFactor * pressureFactor;
 
             calculateHabClass();
         }

@@ -111,11 +111,11 @@ namespace SystemReport
             int romanCounter = 0;
             int dwarfCounter = 0;
             int asteroidCounter = 0;
-            bool primaryIsParent = false;
+            bool childrenAreMoons = false;
             // True when o is a planet or a barycenter with no star children, meaning its children
             // are named as moons.
             if (o is Planet || (!o.hasStarChildren && !(o is Star)))
-                primaryIsParent = true;
+                childrenAreMoons = true;
 
             for (int i = 0; i < o.children.Count; i++)
             {
@@ -155,11 +155,11 @@ namespace SystemReport
                         // The first child of a planet barycenter shares the barycenter's
                         // designation; this branch leaves romanCounter at 0, so barycenter 'III'
                         // gives its bodies 'III', 'a', 'b'.
-                        if (primaryIsParent && i == 0 && o.type == 1)
+                        if (childrenAreMoons && i == 0 && o.type == 1)
                         {
                             getObject(o.children[i]).sciFiName = getObject(o).sciFiName;
                         }
-                        else if (!primaryIsParent)
+                        else if (!childrenAreMoons)
                         {
                             // Around a star, dwarfs get 'DP n', asteroids 'A n' and other planets
                             // Roman numerals, each with its own count, e.g. planet, dwarf, planet

@@ -252,7 +252,7 @@ namespace SystemReport
                         o.WriteLine("<b>Technology: </b> Currently in the " + p.fluff.civ.ages[p.fluff.civ.currentAge].name + ", ");
                         o.WriteLine("and is approximately " + (p.fluff.civ.researchPoints / p.fluff.civ.ages[p.fluff.civ.currentAge].rpToNextLevel).ToString("P2") + " to the next age.<br />");
 
-                        o.WriteLine("<b>Industrial Capacity: </b>" + p.fluff.civ.ic.ToString("###,###,###,###,###,###,###.00") + " metric tons.");
+                        o.WriteLine("<b>Industrial Capacity: </b>" + p.fluff.civ.industrialCapacity.ToString("###,###,###,###,###,###,###.00") + " metric tons.");
                         o.WriteLine("<table border = 1><tr><td>Intellgence</td><td>Creativity</td><td>Violence</td><td>Growth</td><td>Hardiness</td><td>Farming Ability</td><td>Industrial Ability</td></tr><tr>");
                         o.WriteLine("<td>" + p.fluff.civ.intelligence + "</td>");
                         o.WriteLine("<td>" + p.fluff.civ.creativity + "</td>");

@@ -274,7 +274,7 @@ namespace SystemReport
             {
                 o.writeC(p.fluff.esi);
                 o.writeC(p.atmoPressure);
-                String ctnts = "";
+                String contents = "";
                 String breath = "Unbreathable";
                 if (p.fluff.atmo != null)
                 {
@@ -282,9 +282,9 @@ namespace SystemReport
                     {
                         for(int i = 0; i < p.fluff.atmo.contents.Count; ++i)
                         {
-                            ctnts += p.fluff.atmo.contents[i].shortName + " " + p.fluff.atmo.contents[i].amt.ToString("N2") + "%, ";
+                            contents += p.fluff.atmo.contents[i].shortName + " " + p.fluff.atmo.contents[i].amt.ToString("N2") + "%, ";
                         }
-                        ctnts = ctnts.Substring(0, ctnts.Length - 2);
+                        contents = contents.Substring(0, contents.Length - 2);
                     }
                     if (p.fluff.atmo.isMarginal)
                         breath = "Marginally Breathable";
@@ -293,25 +293,25 @@ namespace SystemReport
                     else if (p.fluff.atmo.isPoison)
                         breath = "Poisonious";
                 }
-                if (ctnts == "")
+                if (contents == "")
                 {
-                    ctnts = "_";
+                    contents = "_";
                 }
-                o.writeC(ctnts);
+                o.writeC(contents);
                 o.writeC(breath);
 
                 o.writeC(p.fluff.habClass);
 
                 o.writeC(p.fluff.mining.getQualityString());
 
-                String mm = "";
+                String deposits = "";
                 for (int i = 0; i < p.fluff.mining.noteworthyContents.Count; ++i)
                 {
-                    mm += p.fluff.mining.noteworthyContents[i] + ", ";
+                    deposits += p.fluff.mining.noteworthyContents[i] + ", ";
                 }
-                if (mm != "")
-                    mm = mm.Substring(0, mm.Length - 2);
-                o.writeC(mm);
+                if (deposits != "")
+                    deposits = deposits.Substring(0, deposits.Length - 2);
+                o.writeC(deposits);
 
                 o.writeC(p.hasLife);
                 if (p.fluff.civ != null)

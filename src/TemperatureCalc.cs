@@ -11,7 +11,7 @@ namespace SystemReport
         public static Dictionary<string, Dictionary<string, int[]>> starTemps;
         public static ulong ticks;
         public static double totalTicks;
-        public static TimeSpan te;
+        public static TimeSpan simulationTime;
 
         public static void calculateSystemTemperatures(StarSystem ss)
         {
