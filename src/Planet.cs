@@ -103,7 +103,6 @@ namespace SystemReport
         // do this after parsing!
         public void finalize()
         {
-            // 1. escapeVel
             // volume
             double d = Math.Pow(radius * 1000.0, 3.0);
             // Radius is treated as kilometres (radius * 1000 is metres), so volume is in cubic
@@ -116,12 +115,11 @@ namespace SystemReport
             // Density is scaled back to kg/m³ under the square root, and the result is divided by
             // 1000.
             escapeVel = 2.364 * Math.Pow(10, -5) * (radius * 1000.0) * Math.Sqrt(density * 1000.0) / 1000.0;
-            // 2. gravity
             double acceleration = 6.673 * Math.Pow(10, -11) * kgMass / Math.Pow(radius * 1000, 2);
             // Newton's gravitational constant gives surface acceleration in m/s², and dividing by
             // standard gravity 9.80665 expresses it in multiples of g.
             gravity = acceleration / 9.80665;
-            // 3. axial tilt above 1080 or below -1080, set to zero.
+            // An axial tilt above 1080 or below -1080 is set to zero.
             if (obliquity > 1080 || obliquity < -1080) {
                 obliquity = 0;
             }

@@ -87,10 +87,8 @@ namespace SystemReport
             // 4.6e9.
             SystemFluff.sFluff.systemAge = stars[0].age * Math.Pow(10, 9);
 
-            // 1. FIND SYSTEM GASES.
             SystemFluff.sFluff.selectSystemGases();
 
-            // 2. FOR EACH PLANET, FIND FLUFF
             for(int i = 0; i < ss.allObjects.Count; i++){
                 if(ss.allObjects[i] is Planet){
                     Planet p = (Planet)(ss.allObjects[i]);
@@ -98,7 +96,6 @@ namespace SystemReport
                 }
             }
 
-            // 3. FIND SYSTEM STATS
             SystemFluff.sFluff.stats = SystemStater.getSystemStats(ss);
 
         }
