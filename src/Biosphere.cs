@@ -278,7 +278,7 @@ namespace SystemReport
             Life simple = new Life("Simple multicellar life", 1000);
             lifeList.Add(simple);
             
-            Life arth = new Life("Arthropods", (430), 0.0125);
+            Life arth = new Life("Arthropods", 430, 0.0125);
             Life moll = new Life("Molluscs", 540, 0.0125);
             Life fish = new Life("Fish", 500, 0.05);
             Life plants = new Life("The invasion of land beings - Land Plants", 525, 0.015);

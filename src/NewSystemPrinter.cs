@@ -293,7 +293,7 @@ namespace SystemReport
 
         void printBarycenter(SpaceObject o)
         {
-            addLine("<table class = \"general\">" + "<" + "tr class = \"baryTable\">");
+            addLine("<table class = \"general\"><tr class = \"baryTable\">");
             add("<tr class = \"baryTable\"><td colspan = 4 class = \"baryTableTop\">" + getName(o.id, o.getLongName(1)) + "</td>");
             addLine("<td colspan = 2 class = \"baryTableTopEnd\">Barycenter</td></tr>");
             if (o.sciFiName != null || o.randomName != null)
@@ -323,7 +323,7 @@ namespace SystemReport
 
             addToMenu(p);
 
-            addLine("<table class = \"general\">" + "<" + "tr class = \"planetTable\">");
+            addLine("<table class = \"general\"><tr class = \"planetTable\">");
             add("<tr class = \"planetTable\"><td colspan = 4 class = \"planetTableTop\">" + getName(p.id, p.getLongName(1)) + "</td>");
             addLine("<td colspan = 2 class = \"planetTableTopEnd\">" + getPrettyClass(p) + "</td></tr>");
             if (p.sciFiName != null || p.randomName != null)
@@ -766,7 +766,7 @@ namespace SystemReport
 
         void printStar(Star s)
         {
-            addLine("<table class = \"general\">" + "<" + "tr class = \"starTable\">");
+            addLine("<table class = \"general\"><tr class = \"starTable\">");
             add("<tr class = \"starTable\"><td colspan = 4 class = \"starTableTop\">" + getName(s.id, s.getShortName(1)) + "</td>");
             addLine("<td colspan = 2 class = \"starTableTopEnd\">" + getStarDescription(s) + "</td></tr>");
             if (s.sciFiName != null || s.randomName != null)
@@ -808,7 +808,7 @@ namespace SystemReport
         void printBelt(AsteroidBelt ab)
         {
             addToMenu(ab);
-            addLine("<table class = \"general\">" + "<" + "tr class = \"beltTable\">");
+            addLine("<table class = \"general\"><tr class = \"beltTable\">");
             add("<tr class = \"baryTable\"><td colspan = 4 class = \"beltTableTop\">" + getName(ab.id, ab.name) + " Belt</td>");
             addLine("<td colspan = 2 class = \"beltTableTopEnd\">Asteroid Belt</td></tr>");
 
